@@ -29,8 +29,8 @@ public class Startup<TContext,TMigrator> where TContext: DbContext
     {              
         services.AddSingleton<ICurrentUserService, SystemUserService>();
         
-        // Missing Db section yields null and the next line then throws.
-        var db = _configuration.GetSection(nameof(Db)).Get<Db>();
+        // Missing DbDescription section yields null and the next line then throws.
+        var db = _configuration.GetSection(nameof(DbDescription)).Get<DbDescription>();
         
         var startMeta = _configuration.GetSection(nameof(StartMetadata)).Get<StartMetadata>();
         // Database name is "<Environment>_<Name>", with null or empty parts dropped: Environment
