@@ -14,6 +14,7 @@ namespace Welnoro.Common.Migration;
 /// </summary>
 public class GenericContextFactory<TContext,TMigrationBase> : IDesignTimeDbContextFactory<TContext>, IDisposable where TContext: DbContext
 {
+    private IHost _host;
     private IServiceScope _workingScope;
     
     public TContext CreateDbContext(string[] args)
@@ -23,10 +24,10 @@ public class GenericContextFactory<TContext,TMigrationBase> : IDesignTimeDbConte
             webBuilder.UseStartup<MigrationStartup<TContext,TMigrationBase>>();
         });
         
-        var host = builder.Build();
+        _host = builder.Build();
         // The context is scoped, so it must be resolved from a scope; disposing this scope
         // disposes the context.
-        _workingScope = host.Services.CreateScope();
+        _workingScope = _host.Services.CreateScope();
         TContext context = _workingScope.ServiceProvider.GetService<TContext>();
         return context;
     }
@@ -35,5 +36,6 @@ public class GenericContextFactory<TContext,TMigrationBase> : IDesignTimeDbConte
     {
         // Throws if CreateDbContext was never called, since the scope is then null.
         _workingScope.Dispose();
+        _host.Dispose();
     }
 }
