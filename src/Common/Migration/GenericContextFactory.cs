@@ -28,8 +28,7 @@ public class GenericContextFactory<TContext,TMigrationBase> : IDesignTimeDbConte
         // The context is scoped, so it must be resolved from a scope; disposing this scope
         // disposes the context.
         _workingScope = _host.Services.CreateScope();
-        TContext context = _workingScope.ServiceProvider.GetService<TContext>();
-        return context;
+        return _workingScope.ServiceProvider.GetService<TContext>();
     }
 
     public void Dispose()
